@@ -1,0 +1,10 @@
+namespace GALREVAN.ContentService.Crawler
+{
+    /// <summary>
+    /// Maps a URL to the parser for its site, or null.
+    /// </summary>
+    public interface IParserResolver
+    {
+        IParser GetParser(string url);
+    }
+}
