@@ -93,7 +93,6 @@ namespace GALREVAN.ContentService.Crawler
                     // The Id is derived from the source URL, so crawling the same article again
                     // produces the same Id.
                     article.Id = GALREVAN.Framework.Common.Utils.GenerateGuidFromString(article.SourceUrl);
-                    articles.Add(article);
 
                     var relation = new ArticleObjectRelation
                     {
@@ -104,6 +103,7 @@ namespace GALREVAN.ContentService.Crawler
                         PublishOnDate = article.PublishOnDate
                     };
 
+                    articles.Add(article);
                     relations.Add(relation);
                 }
                 catch (Exception ex)
