@@ -50,7 +50,7 @@ namespace GALREVAN.ContentService.Crawler
         /// </summary>
         protected async Task<string> GetRawHtmlContent(string url)
         {
-            var client = new RestClient();
+            using var client = new RestClient();
             var request = new RestRequest(url, Method.Get);
             var response = await client.GetAsync(request);
             return response.Content;
