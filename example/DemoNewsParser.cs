@@ -29,9 +29,9 @@ namespace Example
                 .ToList();
         }
 
-        protected override async Task GetArticleContent(ArticleEntity article, CrawlUrl crawUrl)
+        protected override async Task GetArticleContent(ArticleEntity article, CrawlUrl crawlUrl)
         {
-            var html = await this.GetRawHtmlContent(crawUrl.Url);
+            var html = await this.GetRawHtmlContent(crawlUrl.Url);
             article.Title = Find(html, "<h1 class=\"title\">(.*?)</h1>");
             article.Content = Find(html, "<article>(.*?)</article>");
             article.PublishOnDate = this.GetPublishOnDate(Find(html, "<time>(.*?)</time>"));

@@ -17,7 +17,7 @@ namespace GALREVAN.ContentService.Crawler
         protected readonly IBaseCategoryService _baseCategory;
 
         public abstract Task<IEnumerable<CrawlUrl>> GetArticleLinks(CrawlUrl startUrl);
-        protected abstract Task GetArticleContent(ArticleEntity article, CrawlUrl crawUrl);
+        protected abstract Task GetArticleContent(ArticleEntity article, CrawlUrl crawlUrl);
         protected abstract DateTime? GetPublishOnDate(string publishOnDateText);
 
         protected BaseParser(IBaseCategoryService baseCategory)
