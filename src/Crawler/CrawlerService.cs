@@ -21,14 +21,14 @@ namespace GALREVAN.ContentService.Crawler
         private readonly IBaseCategoryService _categoryService;
         private readonly IArticleService _articleService;
         private readonly IParserResolver _parserResolver;
-        private readonly Microsoft.Extensions.Logging.ILogger<CrawlerService> _logger;
+        private readonly ILogger<CrawlerService> _logger;
 
         public CrawlerService(
             IParserResolver parserResolver
             , IBaseCategoryService categoryService
             , IArticleService articleService
             , IArticleObjectRelationRepository relationRepository
-            , Microsoft.Extensions.Logging.ILogger<CrawlerService> logger)
+            , ILogger<CrawlerService> logger)
         {
             this._parserResolver = parserResolver;
             this._articleService = articleService;
@@ -92,7 +92,7 @@ namespace GALREVAN.ContentService.Crawler
 
                     // The Id is derived from the source URL, so crawling the same article again
                     // produces the same Id.
-                    article.Id = GALREVAN.Framework.Common.Utils.GenerateGuidFromString(article.SourceUrl);
+                    article.Id = Utils.GenerateGuidFromString(article.SourceUrl);
 
                     var relation = new ArticleObjectRelation
                     {
